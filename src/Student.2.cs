@@ -1,0 +1,3 @@
+namespace Registration_System_class
+{
+}

@@ -1,0 +1,147 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Data.SqlClient;
+
+namespace Registration_System_class
+{
+    /// <summary>
+    /// Base class that holds the result rows in an untyped ArrayList.
+    /// </summary>
+    public class Table
+    {
+        protected ArrayList MyList = new ArrayList();
+    }
+    public class Actorinfo
+    {
+        public string ActorName;
+        public string Actorserial;
+        public override string ToString()
+        {
+            return ActorName;
+        }
+    }
+    public class SubjectLecture
+    {
+        public Location SubLocation;
+        public MyTimeLec date;
+        public Subject subInfo;
+        public String DoctorName;
+        public String DoctorSerial;
+        public SubjectLecture(Location SubLocation,MyTimeLec date,Subject subInfo,String DoctorName,String DoctorSerial)
+        {
+            this.SubLocation = SubLocation;
+            this.date = date;
+            this.subInfo = subInfo;
+            this.DoctorName = DoctorName;
+            this.DoctorSerial = DoctorSerial;
+        }
+        public SubjectLecture(Location SubLocation, MyTimeLec date, Subject subInfo)
+        {
+            this.SubLocation = SubLocation;
+            this.date = date;
+            this.subInfo = subInfo;
+        }
+    }
+    /// <summary>
+    /// Fills MyList with SubjectLecture rows. Which rows depends on the operation: a doctor's
+    /// lectures, a student's current-term lectures, or all lectures for manager updates.
+    /// </summary>
+    public class QuareTable:Table
+    {
+        SqlConnection MyConnection;
+        TableOperation MyOperation;
+
+        string Serial;
+        public QuareTable(SqlConnection mycon, string serial, TableOperation operation)
+        {
+            this.MyConnection =mycon;
+            this.Serial = serial;
+            this.MyOperation = operation;
+            String select;
+            select = "select  distinct sub.Subject as subserial,loc.[Name] as locname,";
+            select += "loc.Location as locserial,";
+            select += "loc.Type as loctype,";
+            select += "sub.[Name] as subname,";
+            select += "sub.Lecture as sublecture,";
+            select += "sub.Lab as sublab,";
+            select += "sub.Credit as subcredit,";
+            select += "doc.Doctor as docserial,";
+            select += "Login.[name] as docname,";
+            select += "lec.Subjectday as lecday,";
+            select += "lec.Starthour as lecstart,";
+            select += "lec.Endhour as lecend ";
+            select += "from    Lecture as lec join Doctor as doc ";
+            select += "on doc.Doctor=lec.Doctor ";
+            select += "join Subject as sub ";
+            select += "on sub.Subject=lec.Subject ";
+            select += "join Location as loc ";
+            select += "on loc.Location=lec.Location ";
+            select += "join Login ";
+            select += "on Login.serial=doc.Doctor ";
+            // select2 has no filter, and select3 adds the Currentterm join for students. Both are
+            // copied before the doctor filter is appended to select.
+            String select2=select;
+            String select3=select;
+            select3 += " join Currentterm as curr ";
+            select3 += " on lec.Subject=curr.Subject ";
+            select3 =select3+ "where curr.Student=@serial";
+            select = select + "where Doc.Doctor=@serial";
+            try
+            {
+                // Any other operation returns an empty table without opening the connection.
+                if (operation == TableOperation.DoctorQueryLec)
+                {
+                    select = select;
+                }
+                else if (operation == TableOperation.StudentQueryLec)
+                {
+                    select = select3;
+                }
+                else if (operation == TableOperation.Off_mangUpdateLec)
+                {
+                    select = select2;
+                }
+                else
+                {
+                    return;
+                }
+                if (MyConnection.State == ConnectionState.Closed)
+                {
+                    MyConnection.Open();
+                }
+                SqlDataReader reader;
+                SqlCommand mycomand = new SqlCommand(select, MyConnection);
+                // The @serial parameter is always added, even for the unfiltered query where it
+                // goes unused. A null Serial throws here.
+                mycomand.Parameters.AddWithValue("@serial", Serial.ToString());
+                reader = mycomand.ExecuteReader();
+                while (reader.Read())
+                {
+                    MyList.Add(new SubjectLecture(new Location(MyConnection, reader["locname"].ToString(),
+                        reader["locserial"].ToString(), Myconvert.converttolocation(Convert.ToInt16(reader["loctype"]))),
+                        new MyTimeLec(Myconvert.converttodayofweek(Convert.ToInt16(reader["lecday"])),
+                        Myconvert.convettohoure(Convert.ToInt16(reader["lecstart"])), Myconvert.convettohoure(Convert.ToInt16(reader["lecend"]))),
+                        new Subject(reader["subname"].ToString(), reader["subserial"].ToString(),
+                        float.Parse(reader["sublecture"].ToString()), float.Parse(reader["sublab"].ToString()),
+                        float.Parse(reader["subcredit"].ToString())), reader["docname"].ToString(), reader["docserial"].ToString()));
+                }
+                reader.Close();
+                MyConnection.Close();
+            }
+            catch (Exception ex)
+            {
+                throw (ex);
+            }
+            finally
+            {
+                if (MyConnection.State == ConnectionState.Open)
+                {
+                    MyConnection.Close();
+                }
+            }
+          
+
+        }
+    }
+}
