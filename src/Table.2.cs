@@ -5,13 +5,6 @@ using System.Data.SqlClient;
 
 namespace Registration_System_class
 {
-    /// <summary>
-    /// Base class that holds the result rows in an untyped ArrayList.
-    /// </summary>
-    public class Table
-    {
-        protected ArrayList MyList = new ArrayList();
-    }
     public class Actorinfo
     {
         public string ActorName;

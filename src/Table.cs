@@ -179,7 +179,7 @@ namespace Registration_System_class
 			if(SubA.date.MyDayOfWeek==SubB.date.MyDayOfWeek)
 			{
 				if(	 ((int)SubA.date.Start<(int)SubB.date.Start	&&	(int)SubA.date.End<=(int)SubB.date.Start) ||
-					 ((int)SubB.date.Start>=(int)SubA.date.End	&&	(int)SubB.date.End>(int)SubA.date.End))
+					 ((int)SubB.date.Start<(int)SubA.date.Start	&&	(int)SubB.date.End<=(int)SubA.date.Start))
 					return false;
 				return true;
 			}
