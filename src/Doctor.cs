@@ -117,9 +117,8 @@ namespace Registration_System_class
 				{
 					string result=exeob["Maxserial"].ToString().Trim();
 					// Assumes the maximum serial starts with the three characters "Pro" and the
-					// rest parses as an integer; with no matching login the empty result makes
-					// Substring throw.
-					string subresult=result.Substring(3);
+					// rest parses as an integer; with no matching login numbering starts at 1.
+					string subresult=result==""?"0":result.Substring(3);
 					int number=int.Parse(subresult)+1;
 					exeob.Close();
 					mycon.Close();

@@ -120,9 +120,8 @@ namespace Registration_System_class
                 {
                     string maximmu = myreader["Maxserial"].ToString().Trim();
                     // When no employee exists yet, max gives NULL and this becomes an empty
-                    // string. Substring(3) then throws, so the very first employee cannot be
-                    // numbered here.
-                    string temp = maximmu.Substring(3);
+                    // string, so numbering starts at 1.
+                    string temp = maximmu == "" ? "0" : maximmu.Substring(3);
                     int currentserial = Int32.Parse(temp) + 1;
                     myreader.Close();
                     mycon.Close();

@@ -494,7 +494,7 @@ namespace Registration_System_class
                     // every Erg serial has the same width; the zero padding below keeps that
                     // width.
                     string num = dr["Maxserial"].ToString().Trim();                     //get the max serial Erg00149 for example
-                    string num2 = num.Substring(3);                                     //this will cut the first 3 chareacter (Erg) and have 00149
+                    string num2 = num == "" ? "0" : num.Substring(3);                   //this will cut the first 3 chareacter (Erg) and have 00149
                     // Worked example: the max serial "Erg00149" loses its first three characters
                     // to give "00149", which parses to 149 and becomes 150.
                     int num3 = int.Parse(num2) + 1;                                     //here will make new integer 149 +1 =150
@@ -601,8 +601,9 @@ namespace Registration_System_class
                     mycommand.CommandText = "insert into Lecture(Subject,Subjectday,Starthour,Endhour,Location,Doctor) ";
                     mycommand.CommandText += "values(@subject,@day,@start,@end,@location,@doctor)";
                     mycommand.Parameters.Add(TextParameter("@subject", act.subInfo.GetSerial));
-                    // Day, start and end are stored as the text of their integer enum values.
-                    mycommand.Parameters.Add(TextParameter("@day", ((int)act.date.MyDayOfWeek).ToString()));
+                    // Start and end are stored as the text of their integer enum values, the day as
+                    // Myconvert's code (Saturday = 0).
+                    mycommand.Parameters.Add(TextParameter("@day", (((int)act.date.MyDayOfWeek + 1) % 7).ToString()));
                     mycommand.Parameters.Add(TextParameter("@start", ((int)act.date.Start).ToString()));
                     mycommand.Parameters.Add(TextParameter("@end", ((int)act.date.End).ToString()));
                     mycommand.Parameters.Add(TextParameter("@location", act.SubLocation.Serial));
@@ -670,12 +671,13 @@ namespace Registration_System_class
                 //we don't need to add to drop all the data tables we only need (continously drop and add)
                 foreach (SubjectLecture act in currenttable)
                 {
-                    // Each subject already saved is either updated from the current table and then
+                    // Each subject already saved is either updated from tab's lecture and then
                     // removed from tab, or deleted when tab no longer holds it. The removal must
                     // come before the insert loop below; otherwise that loop would insert the
                     // subject a second time.
                     if (tab.Contains(act.subInfo.GetSerial))
                     {
+                        SubjectLecture newlec = tab.RetreiveSubjectlect(act.subInfo.GetSerial);
                         SqlCommand mycommand = new SqlCommand();
                         mycommand.Transaction = mytransaction;
                         mycommand.Connection = myconnection;
@@ -687,11 +689,11 @@ namespace Registration_System_class
                         SQLtring+="Doctor=@doctor ";
                         SQLtring+="where Subject=@subject";
                         mycommand.CommandText = SQLtring;
-                        mycommand.Parameters.Add(TextParameter("@day", ((int)act.date.MyDayOfWeek).ToString()));
-                        mycommand.Parameters.Add(TextParameter("@start", ((int)act.date.Start).ToString()));
-                        mycommand.Parameters.Add(TextParameter("@end", ((int)act.date.End).ToString()));
-                        mycommand.Parameters.Add(TextParameter("@location", act.SubLocation.Serial));
-                        mycommand.Parameters.Add(TextParameter("@doctor", act.DoctorSerial));
+                        mycommand.Parameters.Add(TextParameter("@day", (((int)newlec.date.MyDayOfWeek + 1) % 7).ToString()));
+                        mycommand.Parameters.Add(TextParameter("@start", ((int)newlec.date.Start).ToString()));
+                        mycommand.Parameters.Add(TextParameter("@end", ((int)newlec.date.End).ToString()));
+                        mycommand.Parameters.Add(TextParameter("@location", newlec.SubLocation.Serial));
+                        mycommand.Parameters.Add(TextParameter("@doctor", newlec.DoctorSerial));
                         mycommand.Parameters.Add(TextParameter("@subject", act.subInfo.GetSerial));
                         mycommand.ExecuteNonQuery();
                         tab.RemoveFromTable(act.subInfo.GetSerial);
@@ -717,7 +719,7 @@ namespace Registration_System_class
                     mycommand2.CommandText = "insert into Lecture(Subject,Subjectday,Starthour,Endhour,Location,Doctor) ";
                     mycommand2.CommandText += "values(@subject,@day,@start,@end,@location,@doctor)";
                     mycommand2.Parameters.Add(TextParameter("@subject", act.subInfo.GetSerial));
-                    mycommand2.Parameters.Add(TextParameter("@day", ((int)act.date.MyDayOfWeek).ToString()));
+                    mycommand2.Parameters.Add(TextParameter("@day", (((int)act.date.MyDayOfWeek + 1) % 7).ToString()));
                     mycommand2.Parameters.Add(TextParameter("@start", ((int)act.date.Start).ToString()));
                     mycommand2.Parameters.Add(TextParameter("@end", ((int)act.date.End).ToString()));
                     mycommand2.Parameters.Add(TextParameter("@location", act.SubLocation.Serial.Trim()));

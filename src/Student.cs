@@ -114,6 +114,7 @@ namespace Registration_System_class
 				while (myReader.Read())
 				{
 					string lastserial=myReader["Maxserial"].ToString();
+					if (lastserial=="") lastserial="S0000000";
 					string number=lastserial.Substring(3);
 					int newnumber=int.Parse (number)+1;
 					myReader.Close ();

@@ -263,9 +263,7 @@ namespace Registration_System_class
                         // is stored as a SQL real, which maps to System.Single.
                         LectureHoure = (float)reader["Lecture"];
                         LabHoure = (float)reader["Lab"];
-                        // This reads a column named Created, while the Subjects list and
-                        // QuareTable read Credit for the same value.
-                        CreatedHoure = (float)reader["Created"];
+                        CreatedHoure = (float)reader["Credit"];
                         Description = reader["Description"].ToString();
                     }
                     Prereguisit.AddSubjectSerial(reader["Prerequisite"].ToString());                 
@@ -385,7 +383,7 @@ namespace Registration_System_class
                         name = reader["Name"].ToString();
                         LectureHoure = (float)reader["Lecture"];
                         LabHoure = (float)reader["Lab"];
-                        CreatedHoure = (float)reader["Created"];
+                        CreatedHoure = (float)reader["Credit"];
                         Description = reader["Description"].ToString();
                     }
                     // Prereguisit is not cleared, so a second call to SetTrust appends duplicate
