@@ -16,6 +16,8 @@ insert into Subject(Subject,[Name],Lecture,Lab,Credit,[Description]) values('CS1
 insert into Subject(Subject,[Name],Lecture,Lab,Credit,[Description]) values('CS201','Data Structures',3,1,3,'Lists, trees and graphs');
 insert into Subject(Subject,[Name],Lecture,Lab,Credit,[Description]) values('MA101','Calculus 1',3,0,3,'Limits and derivatives');
 insert into Subject(Subject,[Name],Lecture,Lab,Credit,[Description]) values('PH101','Physics 1',2,1,2.5,'Mechanics');
+insert into Subject(Subject,[Name],Lecture,Lab,Credit,[Description]) values('EN101','English 1',2,0,2,'Reading and writing');
+insert into Subject(Subject,[Name],Lecture,Lab,Credit,[Description]) values('AR101','Arabic 1',2,0,2,'Grammar and composition');
 insert into Prerequisite(Subject,Prerequisite) values('CS102','CS101');
 insert into Prerequisite(Subject,Prerequisite) values('CS201','CS102');
 insert into Prerequisite(Subject,Prerequisite) values('CS201','MA101');

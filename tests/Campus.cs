@@ -51,6 +51,7 @@ namespace Tests
             AddLecture(table, "CS102", "R101", DayOfWeek.Tuesday, HoureCounter.AM_9, HoureCounter.AM_11, Doctor1);
             AddLecture(table, "CS201", "R102", DayOfWeek.Wednesday, HoureCounter.PM_1, HoureCounter.PM_3, Doctor1);
             AddLecture(table, "PH101", "R102", DayOfWeek.Thursday, HoureCounter.AM_9, HoureCounter.AM_10, Doctor2);
+            AddLecture(table, "EN101", "R102", DayOfWeek.Thursday, HoureCounter.AM_11, HoureCounter.PM_12, Doctor2);
             TablePlaced = Office.PlaceNewLecTable(table);
         }
 
