@@ -88,6 +88,10 @@ namespace Tests
 
             campus.Office.EmployeePermission(before);
             Assert.Equal(new[] { "R1:CS,MA", "R2:CS" }, Describe(campus.Office.EmployeePermission()));
+
+            advisor.Department.Add("CS");
+            Assert.Throws<SqlException>(() => campus.Office.EmployeePermission(new ArrayList { advisor }));
+            Assert.Equal(new[] { "R1:CS,MA", "R2:CS" }, Describe(campus.Office.EmployeePermission()));
         }
 
         static string[] Describe(ArrayList roles)
