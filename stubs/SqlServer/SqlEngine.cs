@@ -113,10 +113,10 @@ sealed class SqlEngine : IDisposable
         }
     }
 
-    /// <summary>T-SQL that SQLite reads otherwise, reworded; parameter names lower-cased, as T-SQL ignores their case.</summary>
+    /// <summary>T-SQL that SQLite reads otherwise, reworded; parameter names (outside strings) lower-cased, as T-SQL ignores their case.</summary>
     static string Translate(string sql)
     {
-        sql = Regex.Replace(sql, @"@(\w+)", m => "@" + m.Groups[1].Value.ToLowerInvariant());
+        sql = Regex.Replace(sql, @"'(?:[^']|'')*'|@(\w+)", m => m.Groups[1].Success ? m.Value.ToLowerInvariant() : m.Value);
         sql = Regex.Replace(sql, @"\bgetdate\s*\(\s*\)", "datetime('now','localtime')", RegexOptions.IgnoreCase);
         for (string before = null; before != sql;)
         {
