@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using Registration_System_class;
@@ -17,7 +16,7 @@ namespace Tests
         public void TheSeededManagerAccountIsClaimedOnce()
         {
             Assert.True(campus.ManagerClaimed);
-            Assert.False(new Person(new SqlConnection(Campus.Connection)).CreateAccount("Col00001", "intruder", "x", "x@college.example"));
+            Assert.False(new Person(Campus.NewConnection()).CreateAccount("Col00001", "intruder", "x", "x@college.example"));
             Assert.NotNull(Campus.Login("manager"));
         }
 
@@ -25,7 +24,7 @@ namespace Tests
         public void LoginGivesEachPersonTypeItsOwnClass()
         {
             PersonType type;
-            Person manager = new Person(new SqlConnection(Campus.Connection)).loginfun(Campus.Password, "manager", out type);
+            Person manager = new Person(Campus.NewConnection()).loginfun(Campus.Password, "manager", out type);
             Assert.IsType<CollegeManger>(manager);
             Assert.Equal(PersonType.CollegeManger, type);
             Assert.Equal("Nadia Haddad", manager.getname);
@@ -35,11 +34,11 @@ namespace Tests
             Assert.Equal(PersonType.Reg_Office_Manger, Assert.IsType<Reg_Office_Manager>(Campus.Login("office")).GetPersonType);
             Assert.Equal(PersonType.Employee, Assert.IsType<Employee>(Campus.Login("clerk")).GetPersonType);
             campus.NewStudent("Yara Mansour", "yara");
-            Person student = new Person(new SqlConnection(Campus.Connection)).loginfun(Campus.Password, "yara", out type);
+            Person student = new Person(Campus.NewConnection()).loginfun(Campus.Password, "yara", out type);
             Assert.IsType<Student>(student);
             Assert.Equal(PersonType.Student, type);
 
-            Assert.Null(new Person(new SqlConnection(Campus.Connection)).loginfun("wrong", "manager", out type));
+            Assert.Null(new Person(Campus.NewConnection()).loginfun("wrong", "manager", out type));
         }
 
         [Fact]
@@ -48,7 +47,7 @@ namespace Tests
             Person student = campus.NewStudent("Karim Said", "karim");
             Assert.True(student.modifyaccount("karim2", "newsecret", "karim2@college.example"));
             PersonType type;
-            Person again = new Person(new SqlConnection(Campus.Connection)).loginfun("newsecret", "karim2", out type);
+            Person again = new Person(Campus.NewConnection()).loginfun("newsecret", "karim2", out type);
             Assert.Equal(student.getserial, again.getserial);
             Assert.Equal("karim2@college.example", again.getemail);
             Assert.Null(Campus.Login("karim"));
@@ -58,7 +57,7 @@ namespace Tests
         public void ForgottenPasswordIsMailedToTheAccount()
         {
             Person student = campus.NewStudent("Maya Haddad", "maya");
-            Person person = new Person(new SqlConnection(Campus.Connection));
+            Person person = new Person(Campus.NewConnection());
             Assert.True(person.forgetPassword(student.getserial, "maya"));
             string mailbox = Path.Combine(Environment.GetEnvironmentVariable("REGISTRATION_MAILBOX"), "new");
             Assert.Contains(Directory.GetFiles(mailbox).Select(File.ReadAllText),

@@ -26,7 +26,7 @@ namespace Tests
 
         public Campus()
         {
-            ManagerClaimed = new Person(new SqlConnection(Connection)).CreateAccount("Col00001", "manager", Password, "manager@college.example");
+            ManagerClaimed = new Person(NewConnection()).CreateAccount("Col00001", "manager", Password, "manager@college.example");
             Manager = (CollegeManger)Login("manager");
 
             FirstDoctor = Manager.AddDoctor("Omar Saleh", "CS", new DateTime(1975, 3, 2), "901", "0599111111", "Ramallah", "R2", "PhD", "Teaches programming");
@@ -55,22 +55,24 @@ namespace Tests
             TablePlaced = Office.PlaceNewLecTable(table);
         }
 
+        public static SqlConnection NewConnection() { return new SqlConnection(Connection); }
+
         public static Person Login(string username)
         {
             PersonType type;
-            return new Person(new SqlConnection(Connection)).loginfun(Password, username, out type);
+            return new Person(NewConnection()).loginfun(Password, username, out type);
         }
 
         /// <summary>Claims a new account with the user name given and logs it in.</summary>
         public static Person Claim(string serial, string username)
         {
-            Assert.True(new Person(new SqlConnection(Connection)).CreateAccount(serial, username, Password, username + "@college.example"));
+            Assert.True(new Person(NewConnection()).CreateAccount(serial, username, Password, username + "@college.example"));
             return Login(username);
         }
 
         public static void AddLecture(Table table, string subject, string room, DayOfWeek day, HoureCounter start, HoureCounter end, Doctor doctor)
         {
-            SqlConnection connection = new SqlConnection(Connection);
+            SqlConnection connection = NewConnection();
             table.Add(new Subject(connection, subject), new Location(connection, room), new MyTimeLec(day, start, end), doctor);
         }
 

@@ -13,8 +13,6 @@ namespace Tests
         readonly Campus campus;
         public StaffTests(Campus campus) { this.campus = campus; }
 
-        static SqlConnection Connection() { return new SqlConnection(Campus.Connection); }
-
         static string[] Serials(ArrayList actors) { return actors.Cast<Actorinfo>().Select(a => a.Actorserial).ToArray(); }
 
         [Fact]
@@ -36,7 +34,7 @@ namespace Tests
             Doctor second = Assert.IsType<Doctor>(Campus.Login("doctor2"));
             Assert.Equal(new object[] { "MA", "MSc", "", DateTime.Today },
                 new object[] { second.GetDepartment, second.GetScientificdegree, second.GetDescription, second.getdateofbirth.Date });
-            Assert.Contains(campus.SecondDoctor, Serials(Doctor.Doctors(Connection())));
+            Assert.Contains(campus.SecondDoctor, Serials(Doctor.Doctors(Campus.NewConnection())));
         }
 
         [Fact]
@@ -58,7 +56,7 @@ namespace Tests
             Assert.True(campus.Manager.ModefiyReg_Office_MangerInfo(serial, "Rana Daoud Issa", "906", "0599777777", "Gaza", "R1"));
             Person edited = Campus.Login("office2");
             Assert.Equal(new[] { "Rana Daoud Issa", "0599777777", "R1" }, new[] { edited.getname, edited.getphone, edited.getroleserial });
-            Assert.Equal(new[] { campus.FirstOfficeManager, serial }, Serials(Reg_Office_Manager.RegistOfficeMangers(Connection())));
+            Assert.Equal(new[] { campus.FirstOfficeManager, serial }, Serials(Reg_Office_Manager.RegistOfficeMangers(Campus.NewConnection())));
         }
 
         [Fact]
@@ -70,7 +68,7 @@ namespace Tests
             Assert.Equal("Advisor", employee.myrole.RoleName);
             Assert.True(campus.Office.ModefiyEmployeeInfo(serial, "Dina Fares Odeh", "907", "0599999999", "Qalqilya", "R2"));
             Assert.Equal("Dina Fares Odeh", Campus.Login("clerk2").getname);
-            Assert.Contains(serial, Serials(Employee.Employees(Connection())));
+            Assert.Contains(serial, Serials(Employee.Employees(Campus.NewConnection())));
         }
 
         [Fact]
@@ -127,7 +125,7 @@ namespace Tests
 
             Assert.True(campus.Clerk.ModefiyStudentInfo(serial, "Lama Aziz Khoury", "908", "0598222222", "Jenin", "R1"));
             Assert.Equal("Lama Aziz Khoury", Campus.Login("lama").getname);
-            Assert.Contains(serial, Serials(Student.Students(Connection())));
+            Assert.Contains(serial, Serials(Student.Students(Campus.NewConnection())));
         }
     }
 }

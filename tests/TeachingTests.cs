@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Data.SqlClient;
 using System.Linq;
 using Registration_System_class;
 using Xunit;
@@ -12,8 +11,6 @@ namespace Tests
     {
         readonly Campus campus;
         public TeachingTests(Campus campus) { this.campus = campus; }
-
-        static SqlConnection Connection() { return new SqlConnection(Campus.Connection); }
 
         static string Describe(SubjectLecture lecture)
         {
@@ -95,7 +92,7 @@ namespace Tests
             Table offered = graded.SubjectCanITake();
             Assert.True(offered.Contains("CS102"));
             Assert.False(offered.Contains("CS101"));
-            Assert.Contains(campus.FirstDoctor, Doctor.Doctors(Connection()).Cast<Actorinfo>().Select(a => a.Actorserial));
+            Assert.Contains(campus.FirstDoctor, Doctor.Doctors(Campus.NewConnection()).Cast<Actorinfo>().Select(a => a.Actorserial));
         }
 
         [Fact]
@@ -113,7 +110,7 @@ namespace Tests
             Assert.Equal("CS101 Monday AM_9 AM_11 R101", Describe(lecture).Trim());
             Assert.Equal(LocationType.Calss, lecture.SubLocation.Type);
             Assert.Equal(3F, lecture.subInfo.GetCreatedHoure);
-            Assert.Contains(student.getserial, Student.Students(Connection()).Cast<Actorinfo>().Select(a => a.Actorserial));
+            Assert.Contains(student.getserial, Student.Students(Campus.NewConnection()).Cast<Actorinfo>().Select(a => a.Actorserial));
         }
 
         [Fact]
@@ -129,7 +126,7 @@ namespace Tests
             SubjectLecture mondayPhysics = new SubjectLecture(new Location(null, "R102", LocationType.Calss),
                 new MyTimeLec(DayOfWeek.Monday, HoureCounter.AM_10, HoureCounter.PM_12), new Subject("Physics 1", "PH101", 2.5F));
             SubjectLecture programming = student.GetMyTable.RetreiveSubjectlect("CS101");
-            Assert.True(new Table().CheckStudentplanTowSubject(Connection(), programming, mondayPhysics));
+            Assert.True(new Table().CheckStudentplanTowSubject(Campus.NewConnection(), programming, mondayPhysics));
 
             Assert.False(student.AddRemoveWithdrow(Choose(student, "CS101", "MA101")));
             Assert.True(student.AddRemoveWithdrow(Choose(student, "MA101", "PH101")));
@@ -139,7 +136,7 @@ namespace Tests
         [Fact]
         public void CatalogueLoadsSubjectsLocationsAndGroups()
         {
-            Subject structures = new Subject(Connection(), "CS201");
+            Subject structures = new Subject(Campus.NewConnection(), "CS201");
             Assert.Equal(new object[] { "Data Structures", 3F, 1F, 3F, true, false },
                 new object[] { structures.GetName, structures.GetLectureHoure, structures.GetLabHoure, structures.GetCreatedHoure,
                     structures.IsEffectInLecturetable, structures.IsEffectInExamtable });
@@ -148,26 +145,26 @@ namespace Tests
             Assert.True(structures.ThisSubjectInPrerequisite("MA101"));
             Assert.False(structures.ThisSubjectInPrerequisite("CS101"));
 
-            Assert.Equal(3F, Subject.Subjects(Connection()).Cast<Subject>().Single(s => s.GetSerial == "CS101").GetCreatedHoure);
-            Subject second = new Subject("Programming 2", "CS102", 3, 1, 0, "", Connection(), false, false);
-            Subject first = new Subject("Programming 1", "CS101", 3, 1, 0, "", Connection(), false, false);
+            Assert.Equal(3F, Subject.Subjects(Campus.NewConnection()).Cast<Subject>().Single(s => s.GetSerial == "CS101").GetCreatedHoure);
+            Subject second = new Subject("Programming 2", "CS102", 3, 1, 0, "", Campus.NewConnection(), false, false);
+            Subject first = new Subject("Programming 1", "CS101", 3, 1, 0, "", Campus.NewConnection(), false, false);
             Assert.True(second.HavePrerequisite());
             Assert.False(first.HavePrerequisite());
             Assert.Equal(new[] { "CS101" }, second.GetPrereguisit.Cast<string>());
             Assert.Equal(3F, second.GetCreatedHoure);
 
-            Assert.Equal(3, Location.Locations(Connection()).Count);
-            Location lab = new Location(Connection(), "L301");
+            Assert.Equal(3, Location.Locations(Campus.NewConnection()).Count);
+            Location lab = new Location(Campus.NewConnection(), "L301");
             Assert.Equal(new object[] { "Lab 301", LocationType.Lab, FloorNumber.Floor3, 25, "Computer lab" },
                 new object[] { lab.Name, lab.Type, lab.Floor, lab.MaxCapacity, lab.Description });
-            Assert.Throws<Exception>(() => new Location(Connection(), "X999"));
+            Assert.Throws<Exception>(() => new Location(Campus.NewConnection(), "X999"));
 
-            Location room = new Location(Connection(), "R101");
+            Location room = new Location(Campus.NewConnection(), "R101");
             Assert.False(room.IsFreeLecNow(new MyTimeLec(DayOfWeek.Monday, HoureCounter.AM_10, HoureCounter.PM_12)));
             Assert.True(room.IsFreeLecNow(new MyTimeLec(DayOfWeek.Monday, HoureCounter.AM_11, HoureCounter.PM_12)));
             Assert.True(room.IsFreeLecNow(new MyTimeLec(DayOfWeek.Friday, HoureCounter.AM_9, HoureCounter.AM_11)));
 
-            Group group = new Group(Connection(), "G1");
+            Group group = new Group(Campus.NewConnection(), "G1");
             Assert.Equal("First year", group.GetName);
             Assert.Equal(new[] { "CS101", "MA101" }, group.Cast<string>().OrderBy(s => s));
         }

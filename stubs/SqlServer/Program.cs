@@ -109,17 +109,7 @@ sealed class TdsSession
         }
     }
 
-    bool ReadExactly(byte[] buffer)
-    {
-        int read = 0;
-        while (read < buffer.Length)
-        {
-            int n = stream.Read(buffer, read, buffer.Length - read);
-            if (n == 0) return false;
-            read += n;
-        }
-        return true;
-    }
+    bool ReadExactly(byte[] buffer) => stream.ReadAtLeast(buffer, buffer.Length, throwOnEndOfStream: false) == buffer.Length;
 
     void Send(byte[] data)
     {
@@ -340,7 +330,7 @@ sealed class TokenWriter
         body.Bytes(BitConverter.GetBytes(50000));
         body.Bytes(1, 16);
         body.UShort(text.Length);
-        body.Bytes(Encoding.Unicode.GetBytes(text));
+        body.Unicode(text);
         body.Bytes(0, 0);
         body.Bytes(BitConverter.GetBytes(1));
         Token(0xAA, body.ToArray());
