@@ -241,8 +241,7 @@ namespace Registration_System_class
             {
                 String select;
                 // This is an inner join with Prerequisite, so a subject with no prerequisite rows
-                // returns nothing. Name and hours then stay at their defaults and no error is
-                // raised.
+                // returns nothing; its own row is then read by the query after the loop.
                 select = "select s.*,p.Prerequisite ";
                 select += "from Subject as s join Prerequisite as p ";
                 select += "on s.Subject =p.Subject ";
@@ -269,6 +268,21 @@ namespace Registration_System_class
                     Prereguisit.AddSubjectSerial(reader["Prerequisite"].ToString());                 
                 }
                 reader.Close();
+                if (first)
+                {
+                    mycomand = new SqlCommand("select * from Subject where Subject=@serial", MyConnection);
+                    mycomand.Parameters.AddWithValue("@serial", serial);
+                    reader = mycomand.ExecuteReader();
+                    if (reader.Read())
+                    {
+                        name = reader["Name"].ToString();
+                        LectureHoure = (float)reader["Lecture"];
+                        LabHoure = (float)reader["Lab"];
+                        CreatedHoure = (float)reader["Credit"];
+                        Description = reader["Description"].ToString();
+                    }
+                    reader.Close();
+                }
                 String lecsel = "select * from Lecture as l where l.Subject=@serial";
                  mycomand = new SqlCommand(lecsel, MyConnection);
                  mycomand.Parameters.AddWithValue("@serial", serial);

@@ -141,9 +141,7 @@ namespace Registration_System_class
 	
 			for(int index=0;index<MyList.Count;index++)
 			{
-				// The incoming serial is upper-cased but not trimmed, unlike the stored one, so a
-				// padded serial is not matched.
-				if(lec_struct.subInfo.GetSerial.ToUpper()==((SubjectLecture)MyList[index]).subInfo.GetSerial.Trim().ToUpper())
+				if(lec_struct.subInfo.GetSerial.Trim().ToUpper()==((SubjectLecture)MyList[index]).subInfo.GetSerial.Trim().ToUpper())
 				{
 					return false;
 				}
@@ -199,8 +197,6 @@ namespace Registration_System_class
 			}
 			try
 			{
-				// ExecuteScalar reads only the first student group, so the answer depends on that
-				// student having both subjects.
 				string query="select count(Subject) as under2 from Currentterm ";
 				query+="where 	Subject=@SubjectA ";
 				query+="or Subject=@SubjectB ";
@@ -209,9 +205,16 @@ namespace Registration_System_class
 				SqlCommand cmd=new SqlCommand(query,mycon);
 				cmd.Parameters.AddWithValue("@SubjectA",SubA.subInfo.GetSerial);
 				cmd.Parameters.AddWithValue("@SubjectB",SubB.subInfo.GetSerial);
-				int result=Convert.ToInt16(cmd.ExecuteScalar());
-					
-				return (result >1)?true:false;
+				// One row per student: a clash when any student holds both subjects.
+				SqlDataReader reader=cmd.ExecuteReader();
+				bool result=false;
+				while(reader.Read())
+				{
+					if(Convert.ToInt16(reader["under2"])>1)
+						result=true;
+				}
+				reader.Close();
+				return result;
 			}
 			catch(Exception exe)
 			{

@@ -20,6 +20,7 @@ namespace Tests
             Assert.True(table.Add(Lecture("CS101", "R1", "Pro00001", DayOfWeek.Monday, HoureCounter.AM_9, HoureCounter.AM_10)));
             Assert.True(table.Add(Lecture("CS102", "R1", "Pro00001", DayOfWeek.Tuesday, HoureCounter.AM_9, HoureCounter.AM_10)));
             Assert.False(table.Add(Lecture("cs101", "R2", "Pro00002", DayOfWeek.Sunday, HoureCounter.PM_1, HoureCounter.PM_2)));
+            Assert.False(table.Add(Lecture(" cs102", "R2", "Pro00002", DayOfWeek.Sunday, HoureCounter.PM_1, HoureCounter.PM_2)));
             Assert.Equal(2, table.TableSubjectCount);
             Assert.True(table.Contains(" cs102 "));
             Assert.Equal(6F, table.GetCretedHour());

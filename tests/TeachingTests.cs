@@ -116,6 +116,8 @@ namespace Tests
         [Fact]
         public void StudentRegistersAndChangesItsLectures()
         {
+            Student physicsOnly = campus.NewStudent("Rana Haddad", "rana");
+            Assert.True(physicsOnly.RegstNow(Choose(physicsOnly, "PH101")));
             Student student = campus.NewStudent("Sami Barakat", "sami");
             Assert.False(student.RegstNow(Choose(student, "CS101", "MA101")));
             Assert.True(student.RegstNow(Choose(student, "CS101", "PH101")));
@@ -144,6 +146,10 @@ namespace Tests
             Assert.True(structures.HavePrerequisite());
             Assert.True(structures.ThisSubjectInPrerequisite("MA101"));
             Assert.False(structures.ThisSubjectInPrerequisite("CS101"));
+
+            Subject noPrerequisite = new Subject(Campus.NewConnection(), "CS101");
+            Assert.Equal(new object[] { "Programming 1", 3F, false, true }, new object[] { noPrerequisite.GetName,
+                noPrerequisite.GetCreatedHoure, noPrerequisite.HavePrerequisite(), noPrerequisite.IsEffectInLecturetable });
 
             Assert.Equal(3F, Subject.Subjects(Campus.NewConnection()).Cast<Subject>().Single(s => s.GetSerial == "CS101").GetCreatedHoure);
             Subject second = new Subject("Programming 2", "CS102", 3, 1, 0, "", Campus.NewConnection(), false, false);
