@@ -257,13 +257,7 @@ namespace Registration_System_class
                     if (first)
                     {
                         first = false;
-                        name = reader["Name"].ToString();
-                        // A direct cast, unlike the Parse in Subjects. It throws unless the column
-                        // is stored as a SQL real, which maps to System.Single.
-                        LectureHoure = (float)reader["Lecture"];
-                        LabHoure = (float)reader["Lab"];
-                        CreatedHoure = (float)reader["Credit"];
-                        Description = reader["Description"].ToString();
+                        ReadSubjectRow(reader);
                     }
                     Prereguisit.AddSubjectSerial(reader["Prerequisite"].ToString());                 
                 }
@@ -275,11 +269,7 @@ namespace Registration_System_class
                     reader = mycomand.ExecuteReader();
                     if (reader.Read())
                     {
-                        name = reader["Name"].ToString();
-                        LectureHoure = (float)reader["Lecture"];
-                        LabHoure = (float)reader["Lab"];
-                        CreatedHoure = (float)reader["Credit"];
-                        Description = reader["Description"].ToString();
+                        ReadSubjectRow(reader);
                     }
                     reader.Close();
                 }
@@ -316,6 +306,19 @@ namespace Registration_System_class
                     MyConnection.Close();
                 }
             }
+        }
+        /// <summary>
+        /// Copies the subject's own columns from the reader's current row.
+        /// </summary>
+        void ReadSubjectRow(SqlDataReader reader)
+        {
+            name = reader["Name"].ToString();
+            // A direct cast, unlike the Parse in Subjects. It throws unless the column
+            // is stored as a SQL real, which maps to System.Single.
+            LectureHoure = (float)reader["Lecture"];
+            LabHoure = (float)reader["Lab"];
+            CreatedHoure = (float)reader["Credit"];
+            Description = reader["Description"].ToString();
         }
         /// <summary>
         /// A trusted instance answers from the cached prerequisite list. Otherwise it checks for
@@ -394,11 +397,7 @@ namespace Registration_System_class
                     if (first)
                     {
                         first = false;
-                        name = reader["Name"].ToString();
-                        LectureHoure = (float)reader["Lecture"];
-                        LabHoure = (float)reader["Lab"];
-                        CreatedHoure = (float)reader["Credit"];
-                        Description = reader["Description"].ToString();
+                        ReadSubjectRow(reader);
                     }
                     // Prereguisit is not cleared, so a second call to SetTrust appends duplicate
                     // serials.
