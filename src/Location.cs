@@ -147,7 +147,7 @@ namespace Registration_System_class
             LSerial = serial;
             String select;
             // This filters on a column named serial, while Locations and QuareTable read the key
-            // from the Location column.
+            // from the Location column; the schema's serial is computed from Location.
             select = "SELECT * FROM Location Where serial=@serial";
             try
             {

@@ -195,7 +195,7 @@ namespace Registration_System_class
 
         public bool RegstNow(Table tab)
         {
-            if (MyTable.TableSubjectCount > 0)
+            if (GetMyTable.TableSubjectCount > 0)
                 return false;
             ArrayList myConf;
             if (!tab.TimePlan && tab.CheckTimeplan(out myConf))
@@ -268,7 +268,7 @@ namespace Registration_System_class
         }
         public bool AddRemoveWithdrow(Table tab)
         {
-            if (MyTable.TableSubjectCount == 0)
+            if (GetMyTable.TableSubjectCount == 0)
                 return false;
             ArrayList myConf;
             if (!tab.TimePlan && tab.CheckTimeplan(out myConf))

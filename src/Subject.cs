@@ -195,10 +195,11 @@ namespace Registration_System_class
                 while (reader.Read())
                 {
                     // The numeric columns go through ToString and float.Parse, so a DBNull value
-                    // gives an empty string and makes Parse throw.
+                    // gives an empty string and makes Parse throw. Each subject keeps the connection,
+                    // so its prerequisites and table flags load on first access.
                     Subject subject = new Subject(reader["Name"].ToString(), reader["Subject"].ToString(),
                        float.Parse(reader["Lecture"].ToString()), float.Parse(reader["Lab"].ToString()),
-                       float.Parse(reader["Credit"].ToString()));
+                       float.Parse(reader["Credit"].ToString()), reader["Description"].ToString(), mycon, false, false);
                     Mylist.Add(subject);
                 }
                 reader.Close();

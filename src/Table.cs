@@ -64,11 +64,12 @@ namespace Registration_System_class
 		{
 			for(int index=0;index<MyList.Count;index++)
 			{
-				// After RemoveAt the next item shifts into this index and is skipped, so only
-				// non-adjacent duplicates would all be removed.
+				// After RemoveAt the next item shifts into this index, so the index steps back to
+				// test it too.
 				if(SerialOfSubject.Trim().ToUpper()==((SubjectLecture)MyList[index]).subInfo.GetSerial.Trim().ToUpper())
 				{
 					MyList.RemoveAt(index);
+					index--;
 				}
 			}
 		}

@@ -152,6 +152,7 @@ namespace Tests
                 noPrerequisite.GetCreatedHoure, noPrerequisite.HavePrerequisite(), noPrerequisite.IsEffectInLecturetable });
 
             Assert.Equal(3F, Subject.Subjects(Campus.NewConnection()).Cast<Subject>().Single(s => s.GetSerial == "CS101").GetCreatedHoure);
+            Assert.Equal(new[] { "CS101" }, Subject.Subjects(Campus.NewConnection()).Cast<Subject>().Single(s => s.GetSerial == "CS102").GetPrereguisit.Cast<string>());
             Subject second = new Subject("Programming 2", "CS102", 3, 1, 0, "", Campus.NewConnection(), false, false);
             Subject first = new Subject("Programming 1", "CS101", 3, 1, 0, "", Campus.NewConnection(), false, false);
             Assert.True(second.HavePrerequisite());
