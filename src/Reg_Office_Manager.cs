@@ -552,12 +552,21 @@ namespace Registration_System_class
             }
             // The current term is taken as the row with the highest Term value. ExecuteScalar
             // returns that row's first column. If Term has no rows, the result is null and
-            // ToString throws.
-            string term = "select top 1 * from Term ";
-            term +="order by Term.Term desc";
-            SqlCommand mycommand = new SqlCommand(term, myconnection);
-            CurrentTermSerial=mycommand.ExecuteScalar().ToString();
-            myconnection.Close();
+            // ToString throws; the connection is closed either way.
+            try
+            {
+                string term = "select top 1 * from Term ";
+                term +="order by Term.Term desc";
+                SqlCommand mycommand = new SqlCommand(term, myconnection);
+                CurrentTermSerial=mycommand.ExecuteScalar().ToString();
+            }
+            finally
+            {
+                if (myconnection.State == ConnectionState.Open)
+                {
+                    myconnection.Close();
+                }
+            }
         }
 
         public bool PlaceNewLecTable(Table tab)             //this function to start assgin the new lecture table for every new term

@@ -18,8 +18,8 @@ namespace Registration_System_class
         float CreatedHoure;
         string Description;
         /// <summary>
-        /// Starts as an empty Group with no connection. SetTrust and the serial constructor append
-        /// prerequisite serials to it and never clear it first.
+        /// Starts as an empty Group with no connection. The serial constructor appends prerequisite
+        /// serials to it; SetTrust clears it and loads them again.
         /// </summary>
         Group Prereguisit = new Group();
         SqlConnection MyConnection;
@@ -370,12 +370,13 @@ namespace Registration_System_class
             }
         }
         /// <summary>
-        /// Reloads everything for the current serial and sets Trust first. If the query throws,
-        /// Trust stays true with partially filled data.
+        /// Reloads everything for the current serial and sets Trust first. If a query throws,
+        /// Trust goes back to false.
         /// </summary>
         public void SetTrust()
         {
             Trust = true;
+            Prereguisit.Clear();
             IsEffectInExamTable = false;
             IsEffectInLectureTable = false;
             if (MyConnection.State == ConnectionState.Closed)
@@ -400,8 +401,6 @@ namespace Registration_System_class
                         first = false;
                         ReadSubjectRow(reader);
                     }
-                    // Prereguisit is not cleared, so a second call to SetTrust appends duplicate
-                    // serials.
                     Prereguisit.AddSubjectSerial(reader["Prerequisite"].ToString());
                 }
                 reader.Close();
@@ -427,6 +426,7 @@ namespace Registration_System_class
             }
             catch (Exception ex)
             {
+                Trust = false;
                 throw (ex);
             }
             finally
