@@ -5,37 +5,6 @@ using System.Data.SqlClient;
 
 namespace Registration_System_class
 {
-    public class Actorinfo
-    {
-        public string ActorName;
-        public string Actorserial;
-        public override string ToString()
-        {
-            return ActorName;
-        }
-    }
-    public class SubjectLecture
-    {
-        public Location SubLocation;
-        public MyTimeLec date;
-        public Subject subInfo;
-        public String DoctorName;
-        public String DoctorSerial;
-        public SubjectLecture(Location SubLocation,MyTimeLec date,Subject subInfo,String DoctorName,String DoctorSerial)
-        {
-            this.SubLocation = SubLocation;
-            this.date = date;
-            this.subInfo = subInfo;
-            this.DoctorName = DoctorName;
-            this.DoctorSerial = DoctorSerial;
-        }
-        public SubjectLecture(Location SubLocation, MyTimeLec date, Subject subInfo)
-        {
-            this.SubLocation = SubLocation;
-            this.date = date;
-            this.subInfo = subInfo;
-        }
-    }
     /// <summary>
     /// Fills MyList with SubjectLecture rows. Which rows depends on the operation: a doctor's
     /// lectures, a student's current-term lectures, or all lectures for manager updates.

@@ -1,3 +1,0 @@
-namespace Registration_System_class
-{
-}
