@@ -41,7 +41,7 @@ namespace Registration_System_class
         /// </summary>
         private static SqlParameter MakeParam(string name, string value)
         {
-            return new SqlParameter(name, (object)value ?? "");
+            return new SqlParameter(name, value ?? "");
         }
 
         #region Add Person

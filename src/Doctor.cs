@@ -14,7 +14,7 @@ namespace Registration_System_class
 		private string Description,Scientificdegree,Department;
 		private QuareTable MyLecTable;
 		public string term;
-		public new string GetDescription
+		public string GetDescription
 		{
 			get
 			{
@@ -99,7 +99,7 @@ namespace Registration_System_class
 		/// Next lecturer serial: the highest "Pro" login serial plus one, zero-padded to five
 		/// digits, e.g. "Pro00041" gives "Pro00042"; numbers of 100000 and above are left unpadded.
 		/// </summary>
-		public new static string GenerateSerial(SqlConnection mycon)
+		public static string GenerateSerial(SqlConnection mycon)
 		{
 			if(mycon.State==System.Data.ConnectionState.Closed)
 			{

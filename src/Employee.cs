@@ -51,7 +51,7 @@ namespace Registration_System_class
                 SqlCommand mycom = new SqlCommand(str, myconnection);
                 // getroleserial comes from Person. A null value is sent as "" and simply matches
                 // no role.
-                mycom.Parameters.AddWithValue("@roleserial", (object)getroleserial ?? "");
+                mycom.Parameters.AddWithValue("@roleserial", getroleserial ?? "");
                 SqlDataReader myreader = mycom.ExecuteReader();
 
                 myrole = new EmployeeRole();
@@ -90,7 +90,7 @@ namespace Registration_System_class
 
         private static SqlParameter MakeParam(string name, string value)
         {
-            return new SqlParameter(name, (object)value ?? "");
+            return new SqlParameter(name, value ?? "");
         }
 
         #region static

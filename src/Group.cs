@@ -109,7 +109,7 @@ namespace Registration_System_class
         }
         public IEnumerator GetEnumerator()
         {
-            return ((IEnumerable)MyList).GetEnumerator();
+            return MyList.GetEnumerator();
         }
         
         public void AddSubjectSerial(String SerialOfSubject)

@@ -157,7 +157,7 @@ namespace Registration_System_class
                 }
                 SqlDataReader reader;
                 SqlCommand mycommand = new SqlCommand(select,Myconnection);
-                mycommand.Parameters.AddWithValue("@serial", Serial.ToString().Trim());
+                mycommand.Parameters.AddWithValue("@serial", Serial.Trim());
                 reader = mycommand.ExecuteReader();
                 while (reader.Read())
                 {

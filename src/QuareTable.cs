@@ -54,7 +54,7 @@ namespace Registration_System_class
                 // Any other operation returns an empty table without opening the connection.
                 if (operation == TableOperation.DoctorQueryLec)
                 {
-                    select = select;
+                    // select already holds the doctor filter.
                 }
                 else if (operation == TableOperation.StudentQueryLec)
                 {

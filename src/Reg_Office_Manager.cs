@@ -47,7 +47,7 @@ namespace Registration_System_class
         {
             // A null value is sent as an empty string, so the column gets '' rather than NULL.
             // Every parameter goes to the server as text.
-            return new SqlParameter(name, (object)value ?? string.Empty);
+            return new SqlParameter(name, value ?? string.Empty);
         }
 
         /// <summary>

@@ -212,8 +212,8 @@ namespace Registration_System_class
                     mycommand.Connection = myconnection;
                     mycommand.CommandText = "insert into Currentterm(Student,Subject) ";
                     mycommand.CommandText += "values(@student,@subject)";
-                    mycommand.Parameters.AddWithValue("@student", (object)this.serial ?? string.Empty);
-                    mycommand.Parameters.AddWithValue("@subject", (object)obj.subInfo.GetSerial ?? string.Empty);
+                    mycommand.Parameters.AddWithValue("@student", this.serial ?? string.Empty);
+                    mycommand.Parameters.AddWithValue("@subject", obj.subInfo.GetSerial ?? string.Empty);
                     mycommand.ExecuteNonQuery();
                 }
                 mytrans.Commit();
@@ -289,8 +289,8 @@ namespace Registration_System_class
                         mycommand.Connection = this.myconnection;
                         mycommand.CommandText = ("delete from Currentterm Where Student=@student"
                         + " and Subject=@subject");
-                        mycommand.Parameters.AddWithValue("@student", (object)this.serial ?? string.Empty);
-                        mycommand.Parameters.AddWithValue("@subject", (object)obj.subInfo.GetSerial ?? string.Empty);
+                        mycommand.Parameters.AddWithValue("@student", this.serial ?? string.Empty);
+                        mycommand.Parameters.AddWithValue("@subject", obj.subInfo.GetSerial ?? string.Empty);
                         mycommand.ExecuteNonQuery();
                     }
                 }
@@ -301,8 +301,8 @@ namespace Registration_System_class
                     mycommand.Connection = myconnection;
                     mycommand.CommandText = "insert into Currentterm(Student,Subject) ";
                     mycommand.CommandText += "values(@student,@subject)";
-                    mycommand.Parameters.AddWithValue("@student", (object)this.serial ?? string.Empty);
-                    mycommand.Parameters.AddWithValue("@subject", (object)obj.subInfo.GetSerial ?? string.Empty);
+                    mycommand.Parameters.AddWithValue("@student", this.serial ?? string.Empty);
+                    mycommand.Parameters.AddWithValue("@subject", obj.subInfo.GetSerial ?? string.Empty);
                     mycommand.ExecuteNonQuery();
 
                 }

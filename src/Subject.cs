@@ -148,9 +148,6 @@ namespace Registration_System_class
             this.LabHoure = LabHoure;
             this.CreatedHoure = CreatedHoure;
             this.Description=Description;
-            // This assigns the field to itself, so Prereguisit keeps the empty Group created by
-            // its initializer.
-            this.Prereguisit = Prereguisit;
             this.MyConnection = MyConnection;
             this.IsEffectInLectureTable=IsEffectInLectureTable;
             this.IsEffectInExamTable=IsEffectInExamTable;

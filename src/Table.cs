@@ -162,11 +162,11 @@ namespace Registration_System_class
 		public static bool CheckLocationplanTowSubject(SubjectLecture	SubA,SubjectLecture	SubB)
 		{
 			// A room clash needs an overlapping time as well as the same location.
-			return (CheckTimeplanTowSubject(SubA,SubB) && SubA.SubLocation.Serial==SubB.SubLocation.Serial)?true:false;
+			return CheckTimeplanTowSubject(SubA,SubB) && SubA.SubLocation.Serial==SubB.SubLocation.Serial;
 		}
 		public static bool CheckDoctorplanTowSubject(SubjectLecture		SubA,SubjectLecture	SubB)
 		{
-			return (CheckTimeplanTowSubject(SubA,SubB)&& SubA.DoctorSerial==SubB.DoctorSerial)?true:false;
+			return CheckTimeplanTowSubject(SubA,SubB)&& SubA.DoctorSerial==SubB.DoctorSerial;
 		}
 		/// <summary>
 		/// Lectures overlap when on the same day and neither ends before the other starts; touching
@@ -177,8 +177,8 @@ namespace Registration_System_class
 			
 			if(SubA.date.MyDayOfWeek==SubB.date.MyDayOfWeek)
 			{
-				if(	 ((int)SubA.date.Start<(int)SubB.date.Start	&&	(int)SubA.date.End<=(int)SubB.date.Start) ||
-					 ((int)SubB.date.Start<(int)SubA.date.Start	&&	(int)SubB.date.End<=(int)SubA.date.Start))
+				if(	 (SubA.date.Start<SubB.date.Start	&&	SubA.date.End<=SubB.date.Start) ||
+					 (SubB.date.Start<SubA.date.Start	&&	SubB.date.End<=SubA.date.Start))
 					return false;
 				return true;
 			}
