@@ -172,28 +172,22 @@ namespace Registration_System_class
 					mytype1=Type;
 					myReader.Close();
 					myconnection.Close ();
-                    Person myemp;
                     switch (Type)
 					{
 						case PersonType.Doctor :
-                            myemp = new Doctor(myconnection, serial);
-                            return myemp;///
+                            return new Doctor(myconnection, serial);
                         
 						case PersonType.CollegeManger :
-                            myemp = new CollegeManger(myconnection, serial);
-                            return myemp;///
+                            return new CollegeManger(myconnection, serial);
                         
 						case PersonType.Student :
-                            myemp = new Student(myconnection, serial);
-                            return myemp;///
+                            return new Student(myconnection, serial);
 
 						case PersonType.Employee  :
-                            myemp = new Employee(myconnection, serial);
-                            return myemp;///
+                            return new Employee(myconnection, serial);
 
                         case PersonType.Reg_Office_Manger :
-                            myemp = new Reg_Office_Manager(myconnection, serial);
-                            return myemp;///
+                            return new Reg_Office_Manager(myconnection, serial);
 
 						default:
 							return null;

@@ -134,8 +134,7 @@ namespace Registration_System_class
 								else
 									mynumber=newnumber.ToString ();
 									
-					string newserial=lastserial.Substring(0,1)+System.DateTime.Now.Year.ToString().Substring (2,2)+mynumber;
-					return newserial;
+					return lastserial.Substring(0,1)+System.DateTime.Now.Year.ToString().Substring (2,2)+mynumber;
 				}
 			throw new Exception ("CMS application: un exception error ");
 
