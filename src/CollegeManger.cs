@@ -7,7 +7,7 @@ namespace Registration_System_class
 {
     /// <summary>
     /// Adds lecturer (Doctor) and registration-office manager accounts. Each add or edit stages its
-    /// statements in the fields below and then runs them through AddDocOrOfficeManeger, so one
+    /// statements in the fields below and then runs them through RunInTransaction, so one
     /// instance must not run two of these calls at the same time.
     /// </summary>
     public class CollegeManger : Person
@@ -69,9 +69,9 @@ namespace Registration_System_class
                 MakeParam("@serial", Docserial) };
 
 
-            // AddDocOrOfficeManeger either returns true or throws, so in practice the throw below
+            // RunInTransaction either returns true or throws, so in practice the throw below
             // is never reached.
-            if (AddDocOrOfficeManeger(PersonType.Doctor))
+            if (RunInTransaction(PersonType.Doctor))
                 return Docserial;
 
             throw new Exception("CMS unhandel Exception");
@@ -112,7 +112,7 @@ namespace Registration_System_class
                 MakeParam("@degree", Scientificdegree) };
 
 
-            if (AddDocOrOfficeManeger(PersonType.Doctor))
+            if (RunInTransaction(PersonType.Doctor))
                 return Docserial;
 
             throw new Exception("CMS unhandel Exception");
@@ -150,7 +150,7 @@ namespace Registration_System_class
                 MakeParam("@degree", Scientificdegree) };
 
 
-            if (AddDocOrOfficeManeger(PersonType.Doctor))
+            if (RunInTransaction(PersonType.Doctor))
                 return Docserial;
 
             throw new Exception("CMS unhandel Exception");
@@ -183,7 +183,7 @@ namespace Registration_System_class
                 MakeParam("@serial", Docserial) };
 
 
-            if (AddDocOrOfficeManeger(PersonType.Doctor))
+            if (RunInTransaction(PersonType.Doctor))
                 return Docserial;
 
             throw new Exception("CMS unhandel Exception");
@@ -216,7 +216,7 @@ namespace Registration_System_class
                 MakeParam("@serial", Docserial) };
 
 
-            if (AddDocOrOfficeManeger(PersonType.Doctor))
+            if (RunInTransaction(PersonType.Doctor))
                 return Docserial;
 
             throw new Exception("CMS unhandel Exception");
@@ -229,8 +229,7 @@ namespace Registration_System_class
         #region Modefi Person
 
         /// <summary>
-        /// Updates the Login row and the Doctor row together in one transaction. The name of the
-        /// helper says "add", but it simply runs whatever statements are staged. A serial that
+        /// Updates the Login row and the Doctor row together in one transaction. A serial that
         /// matches no row changes nothing and still returns true, because the affected-row counts
         /// are never checked.
         /// </summary>
@@ -259,7 +258,7 @@ namespace Registration_System_class
                 MakeParam("@serial", Docserial) };
 
             // Passing Doctor is what makes the second (Doctor table) update run as well.
-            return AddDocOrOfficeManeger(PersonType.Doctor);
+            return RunInTransaction(PersonType.Doctor);
         }
 
 
@@ -271,7 +270,7 @@ namespace Registration_System_class
         /// leaves neither row behind. It always closes the connection afterwards, even one it did
         /// not open itself.
         /// </summary>
-        private bool AddDocOrOfficeManeger(PersonType kind)
+        private bool RunInTransaction(PersonType kind)
         {
             // The connection may already be open from an earlier caller. Only a closed one is
             // opened here.
@@ -337,7 +336,7 @@ namespace Registration_System_class
                 MakeParam("@name", OfficeMangname),
                 MakeParam("@type", "2") };
 
-            if (AddDocOrOfficeManeger(PersonType.Reg_Office_Manger))
+            if (RunInTransaction(PersonType.Reg_Office_Manger))
                 return OfficeMangsrial;
 
             throw new Exception("CMS unhandel Exception");
@@ -368,7 +367,7 @@ namespace Registration_System_class
                 MakeParam("@phone", phone),
                 MakeParam("@userrole", userrole) };
 
-            if (AddDocOrOfficeManeger(PersonType.Reg_Office_Manger))
+            if (RunInTransaction(PersonType.Reg_Office_Manger))
                 return OfficeMangsrial;
 
             throw new Exception("CMS unhandel Exception");
@@ -396,7 +395,7 @@ namespace Registration_System_class
                 MakeParam("@phone", phone),
                 MakeParam("@userrole", userrole) };
 
-            if (AddDocOrOfficeManeger(PersonType.Reg_Office_Manger))
+            if (RunInTransaction(PersonType.Reg_Office_Manger))
                 return OfficeMangsrial;
 
             throw new Exception("CMS unhandel Exception");
@@ -422,7 +421,7 @@ namespace Registration_System_class
                 MakeParam("@phone", phone),
                 MakeParam("@userrole", userrole) };
 
-            if (AddDocOrOfficeManeger(PersonType.Reg_Office_Manger))
+            if (RunInTransaction(PersonType.Reg_Office_Manger))
                 return OfficeMangsrial;
 
             throw new Exception("CMS unhandel Exception");
@@ -447,7 +446,7 @@ namespace Registration_System_class
                 MakeParam("@address", address),
                 MakeParam("@phone", phone) };
 
-            if (AddDocOrOfficeManeger(PersonType.Reg_Office_Manger))
+            if (RunInTransaction(PersonType.Reg_Office_Manger))
                 return OfficeMangsrial;
 
             throw new Exception("CMS unhandel Exception");
@@ -482,7 +481,7 @@ namespace Registration_System_class
 
         
 
-            return AddDocOrOfficeManeger(PersonType.Reg_Office_Manger);
+            return RunInTransaction(PersonType.Reg_Office_Manger);
         }
 
 

@@ -123,29 +123,29 @@ namespace Registration_System_class
 					exeob.Close();
 					mycon.Close();
 
-					string zero="";
+					string formatted="";
 					if(number<10)
 					{
-						zero="0000"+number.ToString();
+						formatted="0000"+number.ToString();
 					}
 					else if(number< 100)
 					{
-						zero="000"+number.ToString();
+						formatted="000"+number.ToString();
 					}
 					else if(number< 1000)
 					{
-						zero="00"+number.ToString();
+						formatted="00"+number.ToString();
 					}
 					else if(number<10000)
 					{
-						zero="0"+number.ToString();
+						formatted="0"+number.ToString();
 					}
 					else 
 					{
-						zero=number.ToString();
+						formatted=number.ToString();
 					}
 					
-					return "Pro"+zero;
+					return "Pro"+formatted;
 				}
 				throw(new Exception("CMS application: un exception error "));
 				}

@@ -57,12 +57,12 @@ namespace Registration_System_class
                 myrole = new EmployeeRole();
                 
                 //craete our employee role
-                bool isthesmaeprole = true;
+                bool first = true;
                 while (myreader.Read())
                 {
-                    if (isthesmaeprole)
+                    if (first)
                     {
-                        isthesmaeprole = false;
+                        first = false;
                         myrole.RoleSerial = myreader["roleserial"].ToString();
                         myrole.RoleName = myreader["rolename"].ToString();
                         myrole.Description = myreader["descrip"].ToString();
@@ -186,7 +186,7 @@ namespace Registration_System_class
                 MakeParam("@serial", Studentserial),
                 MakeParam("@department", StudentDepartment) };
 
-            if (AddStudent())
+            if (RunInTransaction())
                 return Studentserial;
 
             throw new Exception("CMS unhandel Exception");
@@ -223,7 +223,7 @@ namespace Registration_System_class
                 MakeParam("@serial", Studentserial),
                 MakeParam("@department", StudentDepartment) };
 
-            if (AddStudent())
+            if (RunInTransaction())
                 return Studentserial;
 
             throw new Exception("CMS unhandel Exception");
@@ -260,7 +260,7 @@ namespace Registration_System_class
                 MakeParam("@serial", Studentserial),
                 MakeParam("@department", StudentDepartment) };
 
-            if (AddStudent())
+            if (RunInTransaction())
                 return Studentserial;
 
             throw new Exception("CMS unhandel Exception");
@@ -293,7 +293,7 @@ namespace Registration_System_class
                 MakeParam("@serial", Studentserial),
                 MakeParam("@department", StudentDepartment) };
 
-            if (AddStudent())
+            if (RunInTransaction())
                 return Studentserial;
 
             throw new Exception("CMS unhandel Exception");
@@ -324,7 +324,7 @@ namespace Registration_System_class
                 MakeParam("@serial", Studentserial),
                 MakeParam("@department", StudentDepartment) };
 
-            if (AddStudent())
+            if (RunInTransaction())
                 return Studentserial;
 
             throw new Exception("CMS unhandel Exception");
@@ -408,7 +408,7 @@ namespace Registration_System_class
             sqlstring2 = "";
            
 
-            return AddStudent();
+            return RunInTransaction();
         }
 
 
@@ -420,7 +420,7 @@ namespace Registration_System_class
         /// Runs sqlstring1, then sqlstring2 if it is non-empty, in one transaction, and closes the
         /// connection when it is done. It returns true or throws, and never returns false.
         /// </summary>
-        private bool AddStudent()
+        private bool RunInTransaction()
         {
             if (myconnection.State == ConnectionState.Closed)
                 myconnection.Open();

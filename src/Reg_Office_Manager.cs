@@ -55,7 +55,7 @@ namespace Registration_System_class
         /// rollback, and the connection is closed afterwards in every case. It serves both inserts
         /// and updates.
         /// </summary>
-        private bool AddEmployee(string sqlstring1, params SqlParameter[] parameters)
+        private bool RunInTransaction(string sqlstring1, params SqlParameter[] parameters)
         {
           
             // The connection is opened only when closed, so a caller can pass one that is already
@@ -102,9 +102,9 @@ namespace Registration_System_class
             string seri=Employee.GenerateSerial(getmyconnection);               //create new serial number
             string sqlstring1 = "insert into Login(serial,[name],Type) ";            //here the type is hard coded to 4, so it emplement every department have a Employee Actor
             sqlstring1+="values(@serial,@name,'4')";
-            // AddEmployee either returns true or throws, so the serial is returned whenever no
+            // RunInTransaction either returns true or throws, so the serial is returned whenever no
             // exception occurs.
-            if (AddEmployee(sqlstring1,
+            if (RunInTransaction(sqlstring1,
                 TextParameter("@serial", seri),
                 TextParameter("@name", EmployeeName)))
                 return seri;
@@ -123,7 +123,7 @@ namespace Registration_System_class
                 ",@id" +
                 ",@phone" +
                 ",@userrole)";
-            if (AddEmployee(sqlstring1,
+            if (RunInTransaction(sqlstring1,
                 TextParameter("@serial", seri),
                 TextParameter("@name", EmployeeName),
                 TextParameter("@DOB", DOB.ToShortDateString()),
@@ -145,7 +145,7 @@ namespace Registration_System_class
                ",@id" +
                ",@phone" +
                ",@userrole)";
-            if (AddEmployee(sqlstring1,
+            if (RunInTransaction(sqlstring1,
                 TextParameter("@serial", seri),
                 TextParameter("@name", EmployeeName),
                 TextParameter("@address", address),
@@ -166,7 +166,7 @@ namespace Registration_System_class
                ",@address" +
                ",@phone" +
                ",@userrole)";
-            if (AddEmployee(sqlstring1,
+            if (RunInTransaction(sqlstring1,
                 TextParameter("@serial", seri),
                 TextParameter("@name", EmployeeName),
                 TextParameter("@address", address),
@@ -184,7 +184,7 @@ namespace Registration_System_class
             sqlstring1 += "values(@serial,@name,'4'" +
                ",@address" +
                ",@phone)" ;
-            if (AddEmployee(sqlstring1,
+            if (RunInTransaction(sqlstring1,
                 TextParameter("@serial", seri),
                 TextParameter("@name", EmployeeName),
                 TextParameter("@address", address),
@@ -206,7 +206,7 @@ namespace Registration_System_class
                 + ",phone=@phone" 
                 + ",Userrole=@userrole"
                 + " where serial=@serial";
-            return AddEmployee(sqlstring1,
+            return RunInTransaction(sqlstring1,
                 TextParameter("@name", Employeename),
                 TextParameter("@address", address),
                 TextParameter("@id", id),
@@ -476,13 +476,13 @@ namespace Registration_System_class
             //this function is for creating or generating a form serial 
             //the format is  Erg00001
             //getting the max serial for this format, anad return the serial +1
-            string generalATT = "Erg";                                                 //the Special chareacter at start
+            string prefix = "Erg";                                                 //the Special chareacter at start
             if (mycon.State == ConnectionState.Closed)
                 mycon.Open();
             // Only serials that start with "Erg" are looked at, so other serial formats in Login
             // never affect the next number.
             string sqlstring1 = "select max(serial)	as Maxserial From Login ";       //SQL string to get the max serial item
-            sqlstring1 = sqlstring1 + " Where serial like '" + generalATT + "'+'%'";            //condition to get only special item with correct foramt
+            sqlstring1 = sqlstring1 + " Where serial like '" + prefix + "'+'%'";            //condition to get only special item with correct foramt
             try
             {
                 SqlDataReader dr;
@@ -493,11 +493,11 @@ namespace Registration_System_class
                     // max(serial) compares strings, so it finds the highest number only while
                     // every Erg serial has the same width; the zero padding below keeps that
                     // width.
-                    string num = dr["Maxserial"].ToString().Trim();                     //get the max serial Erg00149 for example
-                    string num2 = num == "" ? "0" : num.Substring(3);                   //this will cut the first 3 chareacter (Erg) and have 00149
+                    string maxserial = dr["Maxserial"].ToString().Trim();                     //get the max serial Erg00149 for example
+                    string digits = maxserial == "" ? "0" : maxserial.Substring(3);                   //this will cut the first 3 chareacter (Erg) and have 00149
                     // Worked example: the max serial "Erg00149" loses its first three characters
                     // to give "00149", which parses to 149 and becomes 150.
-                    int num3 = int.Parse(num2) + 1;                                     //here will make new integer 149 +1 =150
+                    int nextnumber = int.Parse(digits) + 1;                                     //here will make new integer 149 +1 =150
                     // The reader and connection are closed before the return, and the finally
                     // block then sees the connection closed and skips it.
                     dr.Close();
@@ -506,17 +506,17 @@ namespace Registration_System_class
                     string formatted;
                     // Pads the number back to five digits, so 150 becomes "00150" and the result
                     // is "Erg00150". From 10000 on there is no padding, so 12345 gives "Erg12345".
-                    if (num3 < 10)                                                      //ensure the format is 00150
-                        formatted = "0000" + num3.ToString();
-                    else if (num3 < 100)
-                        formatted = "000" + num3.ToString();
-                    else if (num3 < 1000)
-                        formatted = "00" + num3.ToString();
-                    else if (num3 < 10000)
-                        formatted = "0" + num3.ToString();
+                    if (nextnumber < 10)                                                      //ensure the format is 00150
+                        formatted = "0000" + nextnumber.ToString();
+                    else if (nextnumber < 100)
+                        formatted = "000" + nextnumber.ToString();
+                    else if (nextnumber < 1000)
+                        formatted = "00" + nextnumber.ToString();
+                    else if (nextnumber < 10000)
+                        formatted = "0" + nextnumber.ToString();
                     else
-                        formatted = num3.ToString();
-                    return generalATT + formatted;                                             //finally concat the first chareacter with the max serial format +1 
+                        formatted = nextnumber.ToString();
+                    return prefix + formatted;                                             //finally concat the first chareacter with the max serial format +1 
 
 
                 }
