@@ -41,13 +41,13 @@ namespace Registration_System_class
             select += "on loc.Location=lec.Location ";
             select += "join Login ";
             select += "on Login.serial=doc.Doctor ";
-            // select2 has no filter, and select3 adds the Currentterm join for students. Both are
+            // selectall has no filter, and selectstudent adds the Currentterm join. Both are
             // copied before the doctor filter is appended to select.
-            String select2=select;
-            String select3=select;
-            select3 += " join Currentterm as curr ";
-            select3 += " on lec.Subject=curr.Subject ";
-            select3 =select3+ "where curr.Student=@serial";
+            String selectall=select;
+            String selectstudent=select;
+            selectstudent += " join Currentterm as curr ";
+            selectstudent += " on lec.Subject=curr.Subject ";
+            selectstudent =selectstudent+ "where curr.Student=@serial";
             select = select + "where Doc.Doctor=@serial";
             try
             {
@@ -58,11 +58,11 @@ namespace Registration_System_class
                 }
                 else if (operation == TableOperation.StudentQueryLec)
                 {
-                    select = select3;
+                    select = selectstudent;
                 }
                 else if (operation == TableOperation.Off_mangUpdateLec)
                 {
-                    select = select2;
+                    select = selectall;
                 }
                 else
                 {
